@@ -1,0 +1,3 @@
+namespace Zalvotia.Ics.ZalveRel.Localization;
+
+public class ZalveRelResource;
