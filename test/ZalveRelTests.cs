@@ -4,7 +4,10 @@ using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.Authorization;
 using Volo.Abp.Domain.Entities;
+using Volo.Abp.Domain.Entities.Events.Distributed;
+using Volo.Abp.EventBus.Distributed;
 using Zalvotia.Ics.ZalveRel.Datas;
+using Zalvotia.Ics.ZalveRel.EntityFrameworkCore;
 using Zalvotia.Ics.ZalveRel.Records;
 using Xunit;
 
@@ -13,13 +16,16 @@ namespace Zalvotia.Ics.ZalveRel.Tests;
 // Each test runs the program as Program.cs joins it, on a new SQLite file, signed in as admin.
 public class ZalveRelTests
 {
+    private readonly List<object> _events = [];
     private readonly WebApplicationFactory<Program> _factory;
 
     public ZalveRelTests()
     {
         _factory = new WebApplicationFactory<Program>().WithWebHostBuilder(builder => builder
             .UseSetting("ConnectionStrings:Default", $"Data Source={Guid.NewGuid()}.db")
-            .UseSetting("PermissionGrants:reader:0", "ZalveRel.PHCOrder"));
+            .UseSetting("PermissionGrants:reader:0", "ZalveRel.PHCOrder")
+            .ConfigureServices(services => services.AddSingleton(_events)
+                .AddTransient(typeof(IDistributedEventHandler<>), typeof(Recorder<>))));
         SignIn("admin");
     }
 
@@ -100,10 +106,31 @@ public class ZalveRelTests
         await Assert.ThrowsAsync<AbpAuthorizationException>(() => orders.GetAsync(order.Id));
     }
 
+    [Fact]
+    public async Task Pile_changes_publish_distributed_entity_events()
+    {
+        var dbContext = GetService<ZalveRelDbContext>();
+        var pile = dbContext.Add(new PHCPile()).Entity;
+        await dbContext.SaveChangesAsync();
+        dbContext.Update(pile);
+        await dbContext.SaveChangesAsync();
+        dbContext.Remove(pile);
+        dbContext.Add(new PHCOrder());
+        await dbContext.SaveChangesAsync();
+
+        var eto = new PHCPileEto(pile.Id);
+        Assert.Equal([new EntityCreatedEto<PHCPileEto>(eto), new EntityUpdatedEto<PHCPileEto>(eto), new EntityDeletedEto<PHCPileEto>(eto)], _events);
+    }
+
     private T GetService<T>() => _factory.Services.CreateScope().ServiceProvider.GetRequiredService<T>();
 
     private void SignIn(params string[] roles) => GetService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext
     {
         User = new GenericPrincipal(new GenericIdentity("test"), roles)
     };
+
+    private class Recorder<TEvent>(List<object> events) : IDistributedEventHandler<TEvent>
+    {
+        public Task HandleEventAsync(TEvent eventData) => Task.Run(() => events.Add(eventData));
+    }
 }
