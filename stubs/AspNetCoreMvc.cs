@@ -23,7 +23,8 @@ public static class ConventionalControllerExtensions
                          ("GET", "/{id}", "Get"), ("GET", "", "GetList"), ("POST", "", "Create"), ("PUT", "/{id}", "Update"), ("DELETE", "/{id}", "Delete")
                      })
             {
-                endpoints.MapMethods(route + path, [verb], context => InvokeAsync(context, type.GetMethod(name + "Async")));
+                var method = type.GetMethod(name + "Async");
+                endpoints.MapMethods(route + path, [verb], context => InvokeAsync(context, method));
             }
         }
     }
