@@ -40,7 +40,7 @@ public class ZalveRelApplicationAutoMapperProfile : Profile
             // ClientName is ignored, so it is left unset by the mapper and must be filled in
             // separately.
             CreateMap<PHCStretchData, PHCStretchDataDto>() 
-                .ForMember(@_ => @_.ClientName, opts => opts.Ignore());
+                .ForMember(x => x.ClientName, opts => opts.Ignore());
             CreateMap<CreatePHCStretchDataDto, PHCStretchData>(MemberList.Source);
             CreateMap<UpdatePHCStretchDataDto, PHCStretchData>(MemberList.Source); 
             
